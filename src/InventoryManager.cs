@@ -69,7 +69,7 @@ public class InventoryManager : MonoBehaviour
 
     void Update()
     {
-        if (GameManager.s == null || GameManager.s.gameState != GameState.Game)
+        if (GameManager.s == null || GameManager.s.gameState != GameState.Planning)
             return;
 
         // The release is handled before the per-frame drag preview, so on the frame the button

@@ -14,7 +14,7 @@ public class MainMenu : MonoBehaviour
 
     public void Credits()
     {
-        
+        SceneManager.LoadScene("Credits");
     }
 
     public void QuitGame()

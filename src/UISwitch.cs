@@ -24,7 +24,7 @@ public class UISwitch : MonoBehaviour
         // In the pause menu the target is kept, so the layout stays where it was.
         if (GameManager.s.gameState != GameState.PauseMenu)
         {
-            targetT = GameManager.s.gameState == GameState.Blueprint ? 1 : 0;
+            targetT = GameManager.s.gameState == GameState.Planning ? 1 : 0;
         }
         t = Mathf.MoveTowards(t, targetT, changeSpeed * Time.deltaTime);
 

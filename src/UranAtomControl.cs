@@ -52,6 +52,7 @@ public class UranAtomControl : AtomController
 
     private void Explode(Vector2 relativeVelocity)
     {
+        exploded = true;
         // Instantiate the new objects
         List<AtomController> targetObjects = new List<AtomController>();
         List<Vector2> targetVelocities = new List<Vector2>();

@@ -76,13 +76,13 @@ public static class Level
             post.Sprite(new Color(0.5f, 0.5f, 0.5f));
             post.Add<GameBarrier>();
         }
+        Make("Neutron Handler").Add<NeutronHandler>();
         Neutron("Neutron", -6, 0);
         var unstable = Make("Unstable Atom", null, 6, -3);
         unstable.Add<CircleCollider2D>(c => c.radius = 0.4f);
         unstable.Sprite(new Color(0.6f, 0.2f, 0.8f));
         var unusable = UnusableNeutron();
         unstable.Add<ExperimentalUranAtomController>(a => { a.velocityThreshold = 2; a.spawnRadius = 0.6f; a.spawnOnExplode = new List<GameObject> { unusable, unusable }; });
-        Make("Neutron Handler").Add<NeutronHandler>();
         Make("Event System").Add<EventSystem>();
 
         // The HUD: the planning panel and the game panel slide between two layouts.
@@ -244,7 +244,7 @@ public static class Level
         g.Sprite(neutronColor);
         g.Add<NeutronController>(n =>
         {
-            n.controlForce = 20; n.maxSpeed = 6; n.damping = 0.97f; n.neutronCollider = solid; n.clickCollider = click;
+            n.controlForce = 40; n.maxSpeed = 6; n.damping = 0.97f; n.neutronCollider = solid; n.clickCollider = click;
             n.uncontrolledColor = neutronColor; n.controlledColor = new Color(1f, 0.9f, 0.2f);
         });
         return g;

@@ -60,7 +60,7 @@ public static class Level
         // The board.
         var camera = Scenes.Camera();
         var background = Make("Background", camera.transform, 0, 0, 11);
-        background.transform.localScale = new Vector3(18, 10, 1);
+        background.transform.localScale = Vector3.one * 18;
         background.Sprite(new Color(0.05f, 0.05f, 0.15f));
         var barriers = Make("Camera Barriers").Add<CameraBarriers>();
         Make("Corner", barriers.transform, -12, -7, -11);

@@ -5,9 +5,14 @@ using static Play;
 public class MenuTests
 {
     [Fact]
-    public void PlayFadesToBlackWithTheMusicThenLoadsTheLevelInPlanning()
+    public void TheButtonsSlideInAndPlayFadesToBlackWithTheMusicThenLoadsTheLevelInPlanning()
     {
-        From("Menu", "wait 100", Click(640, 420), "wait 20");
+        From("Menu", "wait 1");
+        Assert.InRange(Named("Play").transform.position.x, 440, 480);
+        Then("wait 99");
+        Assert.Equal(new Vector3(640, 420), Named("Play").transform.position);
+        Assert.Equal(new Vector3(640, 220), Named("Quit").transform.position);
+        Then(Click(640, 420), "wait 20");
         var fade = Named("Fade").GetComponent<UnityEngine.UI.Image>();
         var music = Named("Music").GetComponent<AudioSource>();
         Assert.InRange(fade.color.a, 0.2f, 0.9f);

@@ -1,0 +1,24 @@
+using UnityEngine;
+using Xunit;
+using static Play;
+
+public class CameraTests
+{
+    [Fact]
+    public void WasdMovesMiddleDragPansAndTheWheelZoomsAllWithinTheBarriers()
+    {
+        From("Level", "wait 60", "hold D\nwait 50\nfree D\nwait 1");
+        var camera = Camera.main;
+        Assert.Equal(12 - camera.aspect * 5, camera.transform.position.x, 3);
+        Then("mouse 640 360\npress 2\nwait 1\nmouse 712 360\nwait 1\nrelease 2\nwait 1");
+        Assert.Equal(12 - camera.aspect * 5 - 1, camera.transform.position.x, 3);
+        Then("scroll 1\nwait 1");
+        Assert.Equal(4, camera.orthographicSize);
+        Assert.Equal(Vector3.one * 18 / 5 * 4, Named("Background").transform.localScale);
+        Then("scroll 2\nwait 1\nscroll 2\nwait 1");
+        Assert.Equal(3, camera.orthographicSize);
+        Then("scroll -10\nwait 1");
+        Assert.Equal(12 / camera.aspect, camera.orthographicSize, 4);
+        Assert.Equal(0, camera.transform.position.x, 4);
+    }
+}

@@ -13,7 +13,7 @@ namespace UnityEngine
         public static float timeScale = 1;
     }
 
-    public enum KeyCode { None, Space, Return, Escape, A, D, S, W, LeftArrow, RightArrow, UpArrow, DownArrow }
+    public enum KeyCode { Space, Return, Escape, A, D, S, W, LeftArrow, RightArrow, UpArrow, DownArrow }
 
     /// <summary>Reads the state the host set for this frame; presses and releases last one frame.</summary>
     public static class Input
@@ -217,7 +217,7 @@ namespace UnityEngine.Tilemaps
 {
     public class Tile
     {
-        public enum ColliderType { None, Sprite, Grid }
+        public enum ColliderType { None, Sprite }
     }
 
     /// <summary>Cells of one unit from the tilemap's position.</summary>

@@ -52,10 +52,9 @@ namespace UnityEngine.UI
         public UnityEvent onClick;
     }
 
-    /// <summary>A horizontal slider over its rect; a new value invokes onValueChanged.</summary>
+    /// <summary>A horizontal slider from 0 to 1 over its rect; a new value invokes onValueChanged.</summary>
     public class Slider : MonoBehaviour
     {
-        public float minValue, maxValue = 1;
         public bool interactable = true;
         public UnityEvent<float> onValueChanged;
         float current;
@@ -65,7 +64,7 @@ namespace UnityEngine.UI
             get => current;
             set
             {
-                value = Mathf.Clamp(value, minValue, maxValue);
+                value = Mathf.Clamp01(value);
                 if (value == current) return;
                 current = value;
                 onValueChanged.Invoke(value);
@@ -76,7 +75,7 @@ namespace UnityEngine.UI
         {
             var rect = (RectTransform)transform;
             float width = rect.sizeDelta.x * rect.lossyScale.x;
-            value = minValue + Mathf.Clamp01((pointer.x - rect.position.x + width / 2) / width) * (maxValue - minValue);
+            value = (pointer.x - rect.position.x + width / 2) / width;
         }
     }
 }
@@ -92,7 +91,7 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData
     {
-        public enum InputButton { Left, Right, Middle }
+        public enum InputButton { Left }
         public InputButton button;
     }
 

@@ -136,7 +136,7 @@ public static class Level
         var count = Text(slot.transform, "Count", 35, -35, "");
         var indicator = MakeUI("Drag Indicator", canvas, 0, 0, 40, 40);
         indicator.Add<Image>(i => { i.color = new Color(0.2f, 0.9f, 0.3f, 0.5f); i.raycastTarget = false; });
-        slot.Add<UIDragSource>(d => { d.availableAmount = 2; d.dragManager = inventory; d.objectToSpawn = blueprint; d.countText = count; d.dragIndicator = indicator.Rect(); d.placeholder = placeholder.Rect(); });
+        var source = slot.Add<UIDragSource>(d => { d.availableAmount = 2; d.dragManager = inventory; d.objectToSpawn = blueprint; d.countText = count; d.dragIndicator = indicator.Rect(); d.placeholder = placeholder.Rect(); });
         Text(planning, "Time Label", 330, 105, "Time");
         var time = MakeUI("Time Slider", planning, 330, 80, 300, 30).Add<Slider>();
         Text(planning, "Moderator Label", 330, 55, "Moderator");
@@ -151,7 +151,7 @@ public static class Level
         ready.Image(new Color(0.2f, 1f, 0.2f));
         ready.SetActive(false);
         inventory.timeSlider = time; inventory.moderatorSlider = moderatorShare; inventory.runButton = run.gameObject.Rect();
-        inventory.buttonStartPos = runStart.Rect(); inventory.buttonEndPos = runEnd.Rect(); inventory.readyIndicator = ready; inventory.uiDragSourceUran = slot.GetComponent<UIDragSource>();
+        inventory.buttonStartPos = runStart.Rect(); inventory.buttonEndPos = runEnd.Rect(); inventory.readyIndicator = ready; inventory.uiDragSourceUran = source;
 
         // The tutorial: a line of text over six checks, each line done when all its conditions hold.
         var tutorial = Make("Tutorial").Add<TutorialSequence>(t => t.typeoutSpeed = 0.02f);
@@ -175,8 +175,7 @@ public static class Level
         };
         inventory.onNoUrans.AddListener(() => tutorial.SetConditionOnCurrentLineTrue("PlaceUran"));
         moderator.onSpawn.AddListener(() => tutorial.SetConditionOnCurrentLineTrue("Moderator"));
-        camera.gameObject.Add<CameraDragManager>(d => { d.cameraBackground = background.transform; d.minSize = 3; d.maxSize = 7; });
-        var drag = camera.GetComponent<CameraDragManager>();
+        var drag = camera.gameObject.Add<CameraDragManager>(d => { d.cameraBackground = background.transform; d.minSize = 3; d.maxSize = 7; });
         drag.onWASDUsed.AddListener(() => tutorial.SetConditionOnCurrentLineTrue("WASD"));
         drag.onZoomUsed.AddListener(() => tutorial.SetConditionOnCurrentLineTrue("Zoom"));
 

@@ -33,14 +33,16 @@ public static class Play
 
     public static string Click(float x, float y) => Drag(x, y, x, y);
 
+    static readonly string PlaceTwo = string.Join("\n", "wait 60", Drag(80, 60, 424, 360), Drag(80, 60, 640, 360));
+
     /// <summary>
     /// Plans the level: one atom at (-3, 0) turned to split toward +x, one at (0, 0) in its path, and
     /// waits for the run button to slide in.
     /// </summary>
-    public static readonly string TwoAtoms = string.Join("\n", "wait 60", Drag(80, 60, 424, 360), Drag(80, 60, 640, 360), Drag(424, 425, 524, 360), "wait 40");
+    public static readonly string TwoAtoms = string.Join("\n", PlaceTwo, Drag(424, 425, 524, 360), "wait 40");
 
     /// <summary>The same two atoms, both left facing up, so neither splits toward the other.</summary>
-    public static readonly string TwoAtomsFacingUp = string.Join("\n", "wait 60", Drag(80, 60, 424, 360), Drag(80, 60, 640, 360), "wait 40");
+    public static readonly string TwoAtomsFacingUp = PlaceTwo + "\nwait 40";
 
     public static readonly string Run = Click(1180, 60);
 

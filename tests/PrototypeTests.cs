@@ -31,6 +31,7 @@ public class PrototypeTests
         var turn = atoms[0].transform.up;
         Then("wait 1");
         Assert.NotEqual(turn, atoms[0].transform.up);
+        atoms[1].transform.position = new Vector3(-20, 20);
         var ball = Find<DragAndFling>().GetComponent<NeutronController>();
         ball.transform.position = atoms[0].transform.position - new Vector3(1, 0);
         ball.SetDirection(new Vector2(5, 0));

@@ -18,7 +18,7 @@ public static class Level
     public static void Build()
     {
         // Prefabs.
-        var neutron = Player.Asset(Neutron("Neutron", 0, 0));
+        var neutron = Player.Asset(Neutron(0, 0));
         var krypton = Player.Asset(Make("Krypton"));
         krypton.Add<Rigidbody2D>();
         krypton.Add<CircleCollider2D>(c => c.radius = 0.2f);
@@ -77,7 +77,7 @@ public static class Level
             post.Add<GameBarrier>();
         }
         Make("Neutron Handler").Add<NeutronHandler>();
-        Neutron("Neutron", -6, 0);
+        Neutron(-6, 0);
         var unstable = Make("Unstable Atom", null, 6, -3);
         unstable.Add<CircleCollider2D>(c => c.radius = 0.4f);
         unstable.Sprite(new Color(0.6f, 0.2f, 0.8f));
@@ -234,9 +234,9 @@ public static class Level
     }
 
     /// <summary>A neutron: a solid body to collide and a larger trigger to press on.</summary>
-    static GameObject Neutron(string name, float x, float y)
+    static GameObject Neutron(float x, float y)
     {
-        var g = Make(name, null, x, y);
+        var g = Make("Neutron", null, x, y);
         g.Add<Rigidbody2D>();
         var solid = g.Add<CircleCollider2D>(c => c.radius = 0.15f);
         var click = g.Add<CircleCollider2D>(c => { c.radius = 0.6f; c.isTrigger = true; });

@@ -91,7 +91,7 @@ public class PlanningTests
         Assert.Equal(1, Find<UnityEngine.Tilemaps.Tilemap>().color.a);
         Assert.Equal(0, Named("Planning Panel").transform.position.y);
         Assert.Equal(200, Named("Game Panel").transform.position.y);
-        Then(Drag(80, 60, 424, 360), Drag(80, 60, 640, 360), "wait 40", Click(1180, 60), "wait 60");
+        Then(TwoAtomsFacingUp, Run, "wait 60");
         Assert.Equal(0, Find<UnityEngine.Tilemaps.Tilemap>().color.a);
         Assert.Equal(-200, Named("Planning Panel").transform.position.y);
         Assert.Equal(0, Named("Game Panel").transform.position.y);

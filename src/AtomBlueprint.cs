@@ -21,6 +21,8 @@ public class AtomBlueprint : MonoBehaviour
 
     void Update()
     {
+        if (dragManager != null && !dragManager.dragging)
+            dragManager.onCancel.RemoveListener(OnCancel);
         for (int i = 0; i < lineRenderers.Count; i++) {
             // Lines alternate sides: with angleDifference 30, indices 0..4 give 0, 30, -30, 60,
             // -60 degrees.
@@ -33,7 +35,7 @@ public class AtomBlueprint : MonoBehaviour
     }
 
     /// <summary>
-    /// Each click adds another cancel listener; cancelling destroys this blueprint.
+    /// Each click listens for a cancel until its drag ends; cancelling destroys this blueprint.
     /// </summary>
     void OnMouseDown() {
         Debug.Log("Drag started");

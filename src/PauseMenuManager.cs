@@ -57,6 +57,8 @@ public class PauseMenuManager : MonoBehaviour
 
     public void GoBackToMenu()
     {
+        GameManager.s.ChangeGameState(GameState.Transition);
+        Time.timeScale = 1;
         SceneManager.LoadScene(sceneMenu);
     }
 

@@ -40,4 +40,11 @@ public class PauseTests
         Then(Escape, Click(640, 320));
         Assert.Equal("Menu", Scene);
     }
+
+    [Fact]
+    public void TheMenuReachedFromPauseRunsAtNormalTimeAndPlayLoadsTheLevel()
+    {
+        From("Level", "wait 50", Escape, Click(640, 320), "wait 100", Click(640, 420), "wait 120");
+        Assert.Equal("Level", Scene);
+    }
 }

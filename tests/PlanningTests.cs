@@ -51,6 +51,14 @@ public class PlanningTests
     }
 
     [Fact]
+    public void AMovedBlueprintStaysWhenALaterDropIsRefused()
+    {
+        From("Level", "wait 60", Drag(80, 60, 424, 360), Drag(424, 360, 640, 216), Drag(80, 60, 712, 576), "wait 1");
+        Assert.Equal(new Vector3(0, -2, 0), Assert.Single(Blueprints).transform.position);
+        Assert.Equal("1", Text("Count"));
+    }
+
+    [Fact]
     public void DraggingTheHandleTurnsTheBlueprintAndItsLines()
     {
         From("Level", "wait 60", Drag(80, 60, 424, 360), Drag(424, 425, 524, 360), "wait 1");

@@ -9,6 +9,7 @@ public class CameraBarriers : MonoBehaviour
 
     private void Awake()
     {
+        bounds = new Bounds(transform.GetChild(0).position, Vector3.zero);
         for (int i = 0; i < transform.childCount; i++) {
             var child = transform.GetChild(i);
             bounds.Encapsulate(child.position);
@@ -18,7 +19,7 @@ public class CameraBarriers : MonoBehaviour
     private void OnDrawGizmos()
     {
         // Rebuilt from scratch for the gizmo so that moved children show in the editor.
-        bounds = new();
+        bounds = new(transform.GetChild(0).position, Vector3.zero);
         for (int i = 0; i < transform.childCount; i++)
         {
             var child = transform.GetChild(i);

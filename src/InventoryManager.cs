@@ -16,7 +16,7 @@ public class InventoryManager : MonoBehaviour
     // -- TIME - MODERATOR -- //
     public Tilemap tilemap;
     private TilemapCollider2D tilemapCollider;
-    private GameObject objectPlacer;
+    public GameObject objectPlacer {get; private set;}
     public UnityEvent onCancel;
     private Color originColor;
     public float currentTime;
@@ -252,9 +252,13 @@ public class InventoryManager : MonoBehaviour
         TimeChanged(save.time);
         ModeratorChanged(save.moderator);
 
+        // Restored atoms count as placed from the uranium slot: later drops are checked against
+        // them, and a cancelled drag of one gives it back to that slot.
         for (int i = 0; i < save.uranAtomPositions.Length; i++)
         {
-            Instantiate(uiDragSourceUran.objectToSpawn, save.uranAtomPositions[i], save.uranAtomRotations[i]);
+            GameObject atom = Instantiate(uiDragSourceUran.objectToSpawn, save.uranAtomPositions[i], save.uranAtomRotations[i]);
+            placedColliders.Add(atom.GetComponent<CircleCollider2D>());
+            uiDragSourceUran.spawned.Add(atom);
         }
 
         // Restored atoms replace the inventory, so the source is emptied after spawning them.

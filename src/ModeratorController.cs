@@ -16,6 +16,16 @@ public class ModeratorController : MonoBehaviour
         mainCamera = Camera.main;
     }
 
+    void Update()
+    {
+        // Releasing Space after use starts the bar's cooldown. A release is read once a frame,
+        // since a frame may run no physics step or several.
+        if (GameManager.s != null && GameManager.s.gameState == GameState.Game && Input.GetKeyUp(KeyCode.Space) && barController.isCharged)
+        {
+            barController.StartReleaseCooldown();
+        }
+    }
+
     void FixedUpdate()
     {
 
@@ -46,12 +56,6 @@ public class ModeratorController : MonoBehaviour
             }
 
             onSpawn.Invoke();
-        }
-
-        // Releasing Space after use starts the bar's cooldown.
-        if (Input.GetKeyUp(KeyCode.Space) && barController.isCharged)
-        {
-            barController.StartReleaseCooldown();
         }
     }
 }

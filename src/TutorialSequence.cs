@@ -37,6 +37,7 @@ public class TutorialSequence : MonoBehaviour
     public RectTransform tutorialPanel;
 
     private Coroutine waitForLine;
+    private Coroutine typeout;
 
     void Start()
     {                
@@ -140,7 +141,10 @@ public class TutorialSequence : MonoBehaviour
 
     private void LoadLine()
     {
-        StartCoroutine(TypeoutText());
+        // A line still typing out stops here, so it can't overwrite the new line's text.
+        if (typeout != null)
+            StopCoroutine(typeout);
+        typeout = StartCoroutine(TypeoutText());
 
         // The panel must have at least six children, each with a check image and a label;
         // conditions past the sixth are never shown.

@@ -33,8 +33,9 @@ public class TypeOutText : MonoBehaviour
 
     private void Update()
     {
-        // Return advances only once the current text has finished typing.
-        if (!isTyping && Input.GetKeyDown(KeyCode.Return))
+        // Return advances only once the current text has finished typing; before the first text
+        // starts, the text is still empty.
+        if (!isTyping && Input.GetKeyDown(KeyCode.Return) && textToType.text != "")
         {
             currentTextIndex++;
             StartTyping();

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -13,6 +14,9 @@ public class UIDragSource : MonoBehaviour, IPointerDownHandler
     public InventoryManager dragManager;
 
     public GameObject objectToSpawn;
+    // This slot's objects, on the board or dragged; only their cancelled drags come back here.
+    [HideInInspector]
+    public List<GameObject> spawned = new List<GameObject>();
 
     public TextMeshProUGUI countText;
     public RectTransform dragIndicator;
@@ -32,6 +36,7 @@ public class UIDragSource : MonoBehaviour, IPointerDownHandler
         if (eventData.button == PointerEventData.InputButton.Left && availableAmount > 0)
         {
             GameObject go = Instantiate(objectToSpawn);
+            spawned.Add(go);
             go.transform.position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             // Kept inactive while dragging; the drag manager receives it and decides when it
             // appears.
@@ -76,10 +81,11 @@ public class UIDragSource : MonoBehaviour, IPointerDownHandler
     }
 
     /// <summary>
-    /// A cancelled drag gives back the item taken in OnPointerDown.
+    /// A cancelled drag of one of this slot's objects gives back the item taken in OnPointerDown.
     /// </summary>
     private void CancelDrag()
     {
-        ChangeAmount(1);
+        if (spawned.Contains(dragManager.objectPlacer))
+            ChangeAmount(1);
     }
 }

@@ -162,6 +162,8 @@ namespace UnityEngine
         Vector3 min => center - extents;
         Vector3 max => center + extents;
 
+        public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size / 2; }
+
         public void Encapsulate(Vector3 point)
         {
             Vector3 low = Vector3.Min(min, point), high = Vector3.Max(max, point);

@@ -21,4 +21,11 @@ public class AssistantTests
         Then("wait 150");
         Assert.False(Named("Assistant").activeSelf);
     }
+
+    [Fact]
+    public void ReturnBeforeTheAssistantHasArrivedSkipsNoText()
+    {
+        From("Level", "wait 5", Return, "wait 150");
+        Assert.Equal("Welcome to the reactor.", Text("Dialog"));
+    }
 }

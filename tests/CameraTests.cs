@@ -21,4 +21,19 @@ public class CameraTests
         Assert.Equal(12 / camera.aspect, camera.orthographicSize, 4);
         Assert.Equal(0, camera.transform.position.x, 4);
     }
+
+    [Fact]
+    public void TheBarriersSpanTheirMarkersAloneWhenTheyLeaveOutTheOrigin()
+    {
+        From("Level", "wait 1");
+        var barriers = Find<CameraBarriers>();
+        barriers.transform.GetChild(0).position = new Vector3(2, 1, 0);
+        barriers.transform.GetChild(1).position = new Vector3(20, 12, 0);
+        Then("look");
+        Assert.Equal(new Vector3(11, 6.5f, 0), barriers.bounds.center);
+        var made = new GameObject("Barriers");
+        new GameObject("Corner").transform.parent = made.transform;
+        made.transform.GetChild(0).position = new Vector3(2, 1, 0);
+        Assert.Equal(new Vector3(2, 1, 0), made.AddComponent<CameraBarriers>().bounds.center);
+    }
 }

@@ -23,5 +23,8 @@ public class GameOverTests
         Assert.Equal(1180, Named("Run").transform.position.x);
         Assert.Equal(0.2f, SliderValue("Time Slider"), 3);
         Assert.Equal(0.8f, SliderValue("Moderator Slider"), 3);
+        Then(Drag(424, 360, 640, 360), "wait 1");
+        Assert.Equal(new Vector3(0, 0, 0), Assert.Single(FindAll<AtomBlueprint>()).transform.position);
+        Assert.Equal("1", Text("Count"));
     }
 }

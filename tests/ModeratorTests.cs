@@ -28,6 +28,13 @@ public class ModeratorTests
     }
 
     [Fact]
+    public void ReleasingSpaceInSlowMotionStillStartsTheCooldown()
+    {
+        From("Level", TwoAtomsFacingUp, Run, "mouse 424 576\npress 1\nwait 1\nrelease 1\nhold Space\nwait 10\nfree Space\nwait 1");
+        Assert.False(GameManager.s.moderatorChargeBar.isCharged);
+    }
+
+    [Fact]
     public void ANeutronThatHitsABarrierPostStops()
     {
         From("Level", TwoAtomsFacingUp, Run);

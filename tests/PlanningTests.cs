@@ -43,6 +43,15 @@ public class PlanningTests
     }
 
     [Fact]
+    public void ARefusedDropGivesTheAtomBackToItsOwnSlotAlone()
+    {
+        From("Level", "wait 60");
+        Object.Instantiate(Find<UIDragSource>());
+        Then(Drag(80, 60, 712, 576), "wait 1");
+        Assert.Equal(4, FindAll<UIDragSource>().Sum(s => s.availableAmount));
+    }
+
+    [Fact]
     public void APlacedBlueprintCanBePickedUpAgain()
     {
         From("Level", "wait 60", Drag(80, 60, 424, 360), Drag(424, 360, 640, 216));

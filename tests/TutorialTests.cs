@@ -49,4 +49,19 @@ public class TutorialTests
         Then("wait 2");
         Assert.NotEqual(first, Line);
     }
+
+    [Fact]
+    public void ALineThatLoadsWhileTheLastIsTypingKeepsItsOwnText()
+    {
+        From("Level", "wait 1");
+        var tutorial = Find<TutorialSequence>();
+        tutorial.typeoutSpeed = 0.05f;
+        foreach (var condition in new[] { "PlaceUran", "UranRotate", "WASD", "Zoom", "ExplodeUran" })
+        {
+            tutorial.SetConditionOnCurrentLineTrue(condition);
+            if (condition != "WASD") Then("wait 51");
+        }
+        Then("wait 150");
+        Assert.Equal("Right click to slow time down.", Line);
+    }
 }

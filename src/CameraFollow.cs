@@ -17,9 +17,8 @@ public class CameraFollow : MonoBehaviour
     {
         if (target != null)
         {
-            var pos = target.position;
             // A fixed fraction per frame, so the follow speed depends on frame rate.
-            Vector3 smoothedPosition = Vector3.Lerp(transform.position, pos, smoothSpeed);
+            Vector3 smoothedPosition = Vector3.Lerp(transform.position, target.position, smoothSpeed);
             transform.position = smoothedPosition;
         }
         else {

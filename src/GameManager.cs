@@ -157,7 +157,7 @@ public class GameManager : MonoBehaviour
         // Each split atom counts once; the bar shows the fraction split, e.g. 3 of 4 gives 0.75.
         numberOfUrans--;
 
-        float percentage = 1 - (float)numberOfUrans / (float)numberOfUransAtStart;
+        float percentage = 1 - (float)numberOfUrans / numberOfUransAtStart;
         energyBar.SetPercentage(percentage);
     }
 

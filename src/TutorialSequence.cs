@@ -124,12 +124,10 @@ public class TutorialSequence : MonoBehaviour
     {
         string textToType = tutorialLines[currentLine].text;
 
-        string currentType = "";
         for (int i = 0; i < textToType.Length; i++)
         {
             // Substring(0, i) stops one character short; the full text is set after the loop.
-            currentType = textToType.Substring(0, i);
-            tutorialText.text = currentType;
+            tutorialText.text = textToType.Substring(0, i);
 
             yield return new WaitForSeconds(typeoutSpeed);
         }

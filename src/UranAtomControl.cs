@@ -60,14 +60,12 @@ public class UranAtomControl : AtomController
         {
             GameObject o = GameObject.Instantiate(spawnOnExplode[i]);
 
-            Vector3 pos = transform.position;
-
             // Fragments fan out alternately around transform.up: i = 0,1,2,3 gives angles 0, +d,
             // -d, +2d for d = angleDifference.
             float multi = i % 2 == 0 ? -1 : 1;
             float angle = Mathf.Ceil(i * 0.5f) * angleDifference * multi;
             Vector3 newDir = Quaternion.Euler(new Vector3(0, 0, angle)) * transform.up;
-            o.transform.position = pos + newDir * spawnRadius;
+            o.transform.position = transform.position + newDir * spawnRadius;
 
             // Each spawned prefab needs an AtomController, or SetDirection fails later.
             targetObjects.Add(o.GetComponent<AtomController>());
@@ -100,7 +98,7 @@ public class UranAtomControl : AtomController
 
     IEnumerator ExplodeAnimation()
     {
-        GameObject o = Instantiate(explosionParticlesPrefabBlue, transform.position, transform.rotation);
+        Instantiate(explosionParticlesPrefabBlue, transform.position, transform.rotation);
 
         Instantiate(explosionParticlesPrefabRed, transform.position, transform.rotation);
         SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>();

@@ -16,7 +16,8 @@ public class AtomController : MonoBehaviour
     public void SetDirection(Vector2 newDirection) {
         if (rb == null) {
             rb = GetComponent<Rigidbody2D>();
-        }        previousDirection = newDirection.normalized;
+        }
+        previousDirection = newDirection.normalized;
         // A 2-unit vector on a body of mass 2 gives speed 1.
         rb.velocity = newDirection / rb.mass;
     }

@@ -7,8 +7,6 @@ public class UIRotationController : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Sign of a positive constant is 1, so the speed keeps its inspector value.
-        rotationSpeed *= Mathf.Sign(0.5f);
     }
 
     // Update is called once per frame

@@ -11,15 +11,13 @@ using Xunit;
 /// <summary>Drives the example's scenes with its own commands; the engine's state is static, so one test at a time.</summary>
 public static class Play
 {
-    /// <summary>Starts the host afresh, then runs each command line.</summary>
-    public static string From(string scene, params string[] commands)
+    /// <summary>Starts the host afresh with its printing kept out of the test log, then runs each command line.</summary>
+    public static void From(string scene, params string[] commands)
     {
-        var output = new StringWriter();
-        Host.output = output;
+        Host.output = new StringWriter();
         Host.Start();
         if (scene != "Menu") Host.Run("scene " + scene);
         Then(commands);
-        return output.ToString();
     }
 
     public static void Then(params string[] commands)
